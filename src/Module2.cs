@@ -1,0 +1,36 @@
+using System;
+using System.Windows.Forms;
+using FIRMWARE;
+
+static partial class Module {
+        // Lengths of the language list and the culture list in get_CultureInfo.
+        public const uint gr = 8;
+        public const uint gv = 2;
+
+        [STAThread]
+        static void Main() {
+                Application.Run(new MainForm());
+        }
+
+// One more holder of a locale's shared value: its count sits after its table pointer.
+unsafe static public void mu(Int32 p) {
+	++*((UInt32*)p + 1);
+}
+
+// std::string assign: e takes at most _Count chars of _Right from _Roff, inline when they fit in
+// 15, else in a buffer from Allocate; the text ends with a zero.
+unsafe static public std.z* mz(std.z* e, std.z* _Right, uint _Roff, uint _Count) {
+	uint num = StringSize(_Right) - _Roff;
+	if (_Count < num) {
+		num = _Count;
+	}
+	if (15u < num) {
+		*((Int32*)e + 1) = (Int32)Allocate((std.ai*)e, num + 1);
+		*((Int32*)e + 6) = (Int32)num;
+	}
+	MoveChars(StringData(e), StringData(_Right) + _Roff, num);
+	*(StringData(e) + num) = 0;
+	*((Int32*)e + 5) = (Int32)num;
+	return e;
+}
+};
