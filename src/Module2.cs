@@ -28,8 +28,9 @@ unsafe static public std.z* mz(std.z* e, std.z* _Right, uint _Roff, uint _Count)
 		*((Int32*)e + 1) = (Int32)Allocate((std.ai*)e, num + 1);
 		*((Int32*)e + 6) = (Int32)num;
 	}
-	MoveChars(StringData(e), StringData(_Right) + _Roff, num);
-	*(StringData(e) + num) = 0;
+	sbyte* p = StringData(e);
+	MoveChars(p, StringData(_Right) + _Roff, num);
+	p[num] = 0;
 	*((Int32*)e + 5) = (Int32)num;
 	return e;
 }
