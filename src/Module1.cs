@@ -706,6 +706,8 @@ public static void SX_line(Graphics gf, int x1, int y1, int x2, int y2)
     // are swapped relative to their colours.
     gf.DrawLine(penbk, x1, y1, x2, y2);
     gf.DrawLine(penwh, x1 + 1, y1 + 1, x2 + 1, y2 + 1);
+    penbk.Dispose();
+    penwh.Dispose();
 }
 
 // 曜日を求める元になる！　いろいろ
