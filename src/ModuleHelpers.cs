@@ -107,7 +107,7 @@ static partial class Module {
         static public extern UInt32 _WinMainCRTStartup();
 
         // Convert C interface ptr to C# Class reference
-        unsafe static public StrData StrDataFromHandle(_s_Star_b* e) {
+        unsafe static public StrData StrDataFromHandle(StrDataHandle* e) {
                 IntPtr h3;
                 GCHandle h4;
                 h3 = IntPtr.Zero;
@@ -117,7 +117,7 @@ static partial class Module {
                 h4 = (GCHandle) h3;
                 return (StrData)h4.Target;
         }
-        unsafe static public SetupProf SetupProfFromHandle(_s_Star_d* e) {
+        unsafe static public SetupProf SetupProfFromHandle(SetupProfHandle* e) {
                 IntPtr h3;
                 GCHandle h4;
                 h3 = IntPtr.Zero;
@@ -125,7 +125,7 @@ static partial class Module {
                 h4 = (GCHandle) h3;
                 return (SetupProf)h4.Target;
         }
-        unsafe static public MainForm MainFormFromHandle(_s_Star_f* e) {
+        unsafe static public MainForm MainFormFromHandle(MainFormHandle* e) {
                 IntPtr h3;
                 GCHandle h4;
                 h3 = IntPtr.Zero;
@@ -135,7 +135,7 @@ static partial class Module {
         }
 
         // Convert C# Class reference to C interface ptr
-        unsafe static public _s_Star_d* AllocSetupProfHandle(_s_Star_d* e) {
+        unsafe static public SetupProfHandle* AllocSetupProfHandle(SetupProfHandle* e) {
                 GCHandle h1;
                 // The handle starts with no target; SetSetupProf fills it, and it must be released
                 // with FreeSetupProfHandle or the slot leaks.
@@ -145,7 +145,7 @@ static partial class Module {
                 *(UInt32*)e = (UInt32)h3.ToInt32();
                 return e;
         }
-        unsafe static public void FreeSetupProfHandle(_s_Star_d* e) {
+        unsafe static public void FreeSetupProfHandle(SetupProfHandle* e) {
                 GCHandle h1;
                 IntPtr h3;
                 h3 = IntPtr.Zero;
@@ -157,7 +157,7 @@ static partial class Module {
                 h2.Free();
                 *(UInt32*)e = 0;
         }
-        unsafe static public _s_Star_d* SetSetupProf(_s_Star_d* e, SetupProf t) {
+        unsafe static public SetupProfHandle* SetSetupProf(SetupProfHandle* e, SetupProf t) {
                 IntPtr h3;
                 GCHandle h4;
                 h3 = IntPtr.Zero;
@@ -168,7 +168,7 @@ static partial class Module {
                 h4.Target = t;
                 return e;
         }
-        unsafe static public SetupProf GetSetupProf(_s_Star_d* e) {
+        unsafe static public SetupProf GetSetupProf(SetupProfHandle* e) {
                 IntPtr h3;
                 GCHandle h4;
                 h3 = IntPtr.Zero;
@@ -176,7 +176,7 @@ static partial class Module {
                 h4 = (GCHandle) h3;
                 return (SetupProf)h4.Target;
         }
-        unsafe static public _s_Star_b* AllocStrDataHandle(_s_Star_b* e) {
+        unsafe static public StrDataHandle* AllocStrDataHandle(StrDataHandle* e) {
                 GCHandle h1;
                 // Starts empty; SetStrData fills it, and FreeStrDataHandle must release it.
                 GCHandle h2 = GCHandle.Alloc(null);
@@ -185,7 +185,7 @@ static partial class Module {
                 *(UInt32*)e = (UInt32)h3.ToInt32();
                 return e;
         }
-        unsafe static public void FreeStrDataHandle(_s_Star_b* e) {
+        unsafe static public void FreeStrDataHandle(StrDataHandle* e) {
                 GCHandle h1;
                 IntPtr h3;
                 h3 = IntPtr.Zero;
@@ -195,7 +195,7 @@ static partial class Module {
                 h2.Free();
                 *(UInt32*)e = 0;
         }
-        unsafe static public _s_Star_b* SetStrData(_s_Star_b* e, StrData t) {
+        unsafe static public StrDataHandle* SetStrData(StrDataHandle* e, StrData t) {
                 IntPtr h3;
                 GCHandle h4;
                 h3 = IntPtr.Zero;
@@ -204,7 +204,7 @@ static partial class Module {
                 h4.Target = t;
                 return e;
         }
-        unsafe static public StrData GetStrData(_s_Star_b* e) {
+        unsafe static public StrData GetStrData(StrDataHandle* e) {
                 IntPtr h3;
                 GCHandle h4;
                 h3 = IntPtr.Zero;
@@ -212,7 +212,7 @@ static partial class Module {
                 h4 = (GCHandle) h3;
                 return (StrData)h4.Target;
         }
-        unsafe static public _s_Star_f* AllocMainFormHandle(_s_Star_f* e) {
+        unsafe static public MainFormHandle* AllocMainFormHandle(MainFormHandle* e) {
                 GCHandle h1;
                 // Starts empty; SetMainForm fills it, and FreeMainFormHandle must release it.
                 GCHandle h2 = GCHandle.Alloc(null);
@@ -221,7 +221,7 @@ static partial class Module {
                 *(UInt32*)e = (UInt32)h3.ToInt32();
                 return e;
         }
-        unsafe static public void FreeMainFormHandle(_s_Star_f* e) {
+        unsafe static public void FreeMainFormHandle(MainFormHandle* e) {
                 GCHandle h1;
                 IntPtr h3;
                 h3 = IntPtr.Zero;
@@ -231,7 +231,7 @@ static partial class Module {
                 h2.Free();
                 *(UInt32*)e = 0;
         }
-        unsafe static public _s_Star_f* SetMainForm(_s_Star_f* e, MainForm t) {
+        unsafe static public MainFormHandle* SetMainForm(MainFormHandle* e, MainForm t) {
                 IntPtr h3;
                 GCHandle h4;
                 h3 = IntPtr.Zero;
@@ -240,7 +240,7 @@ static partial class Module {
                 h4.Target = t;
                 return e;
         }
-        unsafe static public MainForm GetMainForm(_s_Star_f* e) {
+        unsafe static public MainForm GetMainForm(MainFormHandle* e) {
                 IntPtr h3;
                 GCHandle h4;
                 h3 = IntPtr.Zero;
@@ -282,7 +282,7 @@ unsafe static public std.locale* CopyLocale(std.locale* e, std.locale* _Right) {
 	return e;
 }
 
-unsafe static public std.z* CopyString(std.z* e, std.z* _Right) {
+unsafe static public std.basic_string* CopyString(std.basic_string* e, std.basic_string* _Right) {
 	*((Int32*)e + 6) = 15;
 	*((Int32*)e + 5) = 0;
 	*((byte*)e + 4) = 0;
@@ -290,11 +290,11 @@ unsafe static public std.z* CopyString(std.z* e, std.z* _Right) {
 	return e;
 }
 
-unsafe static public uint StringSize(std.z* e) {
+unsafe static public uint StringSize(std.basic_string* e) {
     return (uint)*((Int32*)e + 5);
 }
 
-unsafe static public sbyte* StringData(std.z* e) {
+unsafe static public sbyte* StringData(std.basic_string* e) {
 	IntPtr p4;
 	// A capacity of 16 or more means the text lives in a separate buffer pointed to at offset 4;
 	// below that it is stored inline at offset 4.
@@ -306,15 +306,15 @@ unsafe static public sbyte* StringData(std.z* e) {
 	return (sbyte*)(p4.ToPointer());
 }
 
-unsafe static public std.ao* ConstructFromAllocator(std.ao* e, std.ai* _Al) {
+unsafe static public std.ao* ConstructFromAllocator(std.ao* e, std.allocator* _Al) {
 	return e;
 }
 
-unsafe static public std.ai* CopyAllocator(std.ai* e, std.ai* __unnamed000) {
+unsafe static public std.allocator* CopyAllocator(std.allocator* e, std.allocator* __unnamed000) {
 	return e;
 }
 
-unsafe static public sbyte* StringCStr(std.z* e) {
+unsafe static public sbyte* StringCStr(std.basic_string* e) {
 	IntPtr p5;
 	if (16u <= (uint)*((Int32*)e + 6)) {
 		p5 = (IntPtr)(*((Int32*)e + 1));
@@ -324,19 +324,19 @@ unsafe static public sbyte* StringCStr(std.z* e) {
 	return (sbyte*)(p5.ToPointer());
 }
 
-unsafe static public void Deallocate(std.ai* e, sbyte* _Ptr, uint __unnamed001) {
+unsafe static public void Deallocate(std.allocator* e, sbyte* _Ptr, uint __unnamed001) {
 	Module.delete(_Ptr);
 }
 
-unsafe static public uint StringMaxSize(std.z* e) {
+unsafe static public uint StringMaxSize(std.basic_string* e) {
 	return 4294967294u;
 }
 
-unsafe static public sbyte* Allocate(std.ai* e, uint _Count) {
+unsafe static public sbyte* Allocate(std.allocator* e, uint _Count) {
 	return (sbyte*)Module.@new(_Count);
 }
 
-unsafe static public uint AllocatorMaxSize(std.ai* e) {
+unsafe static public uint AllocatorMaxSize(std.allocator* e) {
 	return uint.MaxValue;
 }
 

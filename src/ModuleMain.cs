@@ -19,13 +19,13 @@ unsafe static public void mu(Int32 p) {
 
 // std::string assign: e takes at most _Count chars of _Right from _Roff, inline when they fit in
 // 15, else in a buffer from Allocate; the text ends with a zero.
-unsafe static public std.z* mz(std.z* e, std.z* _Right, uint _Roff, uint _Count) {
+unsafe static public std.basic_string* mz(std.basic_string* e, std.basic_string* _Right, uint _Roff, uint _Count) {
 	uint num = StringSize(_Right) - _Roff;
 	if (_Count < num) {
 		num = _Count;
 	}
 	if (15u < num) {
-		*((Int32*)e + 1) = (Int32)Allocate((std.ai*)e, num + 1);
+		*((Int32*)e + 1) = (Int32)Allocate((std.allocator*)e, num + 1);
 		*((Int32*)e + 6) = (Int32)num;
 	}
 	sbyte* p = StringData(e);

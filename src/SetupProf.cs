@@ -1,5 +1,5 @@
 namespace FIRMWARE.netC.RAM {
-    // Managed object handed to native code through a _s_Star_d handle slot.
+    // Managed object handed to native code through a SetupProfHandle slot.
     public class SetupProf {
     }
 }

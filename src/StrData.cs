@@ -1,5 +1,5 @@
 namespace FIRMWARE.netC.RAM {
-    // Managed object handed to native code through a _s_Star_b handle slot.
+    // Managed object handed to native code through a StrDataHandle slot.
     public class StrData {
     }
 }

@@ -26,7 +26,7 @@ public unsafe class ModuleTests {
 
     [Fact]
     public void HandlesCarryObjectsThroughNativeSlots() {
-        _s_Star_d d; _s_Star_b b; _s_Star_f f;
+        SetupProfHandle d; StrDataHandle b; MainFormHandle f;
         var prof = new SetupProf(); var data = new StrData();
         using (var form = new MainForm()) {
             Module.SetSetupProf(Module.AllocSetupProfHandle(&d), prof);
@@ -53,8 +53,8 @@ public unsafe class ModuleTests {
         Assert.Equal(0x5678u, dst); Assert.Equal(0u, src);
         byte a, c;
         Assert.True(Module.CopyConstruct((std.y*)&a, (std.y*)&c) == (std.y*)&a);
-        Assert.True(Module.ConstructFromAllocator((std.ao*)&a, (std.ai*)&c) == (std.ao*)&a);
-        Assert.True(Module.CopyAllocator((std.ai*)&a, (std.ai*)&c) == (std.ai*)&a);
+        Assert.True(Module.ConstructFromAllocator((std.ao*)&a, (std.allocator*)&c) == (std.ao*)&a);
+        Assert.True(Module.CopyAllocator((std.allocator*)&a, (std.allocator*)&c) == (std.allocator*)&a);
     }
 
     [Fact]

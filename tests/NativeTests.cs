@@ -4,13 +4,13 @@ using Xunit;
 
 // Jobs that call native code: MSVCR80.DLL and USER32.DLL through the stand-in and App.config's dllmap.
 public unsafe class NativeTests {
-    static std.z NativeString(string text) {
-        std.z s;
+    static std.basic_string NativeString(string text) {
+        std.basic_string s;
         *((int*)&s + 6) = 15;
         *((int*)&s + 5) = text.Length;
         if (text.Length > 15) {
             *((int*)&s + 6) = text.Length;
-            *((int*)&s + 1) = (int)Module.Allocate((std.ai*)&s, (uint)text.Length + 1);
+            *((int*)&s + 1) = (int)Module.Allocate((std.allocator*)&s, (uint)text.Length + 1);
         }
         Module.ssByteCopy(Module.StringData(&s), text, text.Length);
         return s;
@@ -19,7 +19,7 @@ public unsafe class NativeTests {
     [Fact]
     public void CopyStringCopiesShortAndLongText() {
         foreach (var text in new[] { "short", "sixteen or more chars" }) {
-            std.z src = NativeString(text), dst;
+            std.basic_string src = NativeString(text), dst;
             Assert.True(Module.CopyString(&dst, &src) == &dst);
             Assert.Equal((uint)text.Length, Module.StringSize(&dst));
             Assert.Equal(text, new string(Module.StringCStr(&dst)));
