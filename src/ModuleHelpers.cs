@@ -257,7 +257,7 @@ unsafe static public sbyte* MoveChars(sbyte* _First1, sbyte* _First2, UInt32 _Co
     return (sbyte*)Module.memmove((void*)_First1, (void*)_First2, _Count);
 }
 
-unsafe static public std.y* CopyConstruct(std.y* e, std.y* __unnamed000) {
+unsafe static public std.y* CopyConstruct(std.y* e, std.y* _Right) {
 	return e;
 }
 
@@ -278,7 +278,7 @@ unsafe static public std.locale* CopyLocale(std.locale* e, std.locale* _Right) {
 	*(UInt32*)e = p0;
 	// Copying the locale pointer is paired with a call on the shared value, so the copy counts as
 	// a second holder.
-	Module.mu((Int32)p0);
+	Module.IncrementLocaleRefCount((Int32)p0);
 	return e;
 }
 
@@ -286,7 +286,7 @@ unsafe static public std.basic_string* CopyString(std.basic_string* e, std.basic
 	*((Int32*)e + 6) = 15;
 	*((Int32*)e + 5) = 0;
 	*((byte*)e + 4) = 0;
-	mz(e, _Right, 0u, uint.MaxValue);
+	AssignString(e, _Right, 0u, uint.MaxValue);
 	return e;
 }
 
@@ -310,7 +310,7 @@ unsafe static public std.ao* ConstructFromAllocator(std.ao* e, std.allocator* _A
 	return e;
 }
 
-unsafe static public std.allocator* CopyAllocator(std.allocator* e, std.allocator* __unnamed000) {
+unsafe static public std.allocator* CopyAllocator(std.allocator* e, std.allocator* _Right) {
 	return e;
 }
 
@@ -324,7 +324,7 @@ unsafe static public sbyte* StringCStr(std.basic_string* e) {
 	return (sbyte*)(p5.ToPointer());
 }
 
-unsafe static public void Deallocate(std.allocator* e, sbyte* _Ptr, uint __unnamed001) {
+unsafe static public void Deallocate(std.allocator* e, sbyte* _Ptr, uint _Count) {
 	Module.delete(_Ptr);
 }
 
@@ -412,8 +412,9 @@ public static int get_CultureInfo() {
     string sc2 = c3.Name;							//"aa-BB"
     Debug.WriteLine(String.Format("sx1={0} sc2={1}", sx1, sc2));
 
-    // The array lengths come from gr and gv; the indexes filled below must stay within them.
-    string[] slname = new string[(int)gr];
+    // The array lengths come from LanguageCount and CultureCount; the indexes filled below must
+    // stay within them.
+    string[] slname = new string[LanguageCount];
     slname[0] = "en";
     slname[1] = "ja";
     slname[2] = "fr";
@@ -423,7 +424,7 @@ public static int get_CultureInfo() {
     slname[6] = "ru";
     slname[7] = "zh";
 
-    string[] sclname = new string[(int)gv];
+    string[] sclname = new string[CultureCount];
     sclname[0] = "en-US";
     sclname[1] = "en-GB";
 

@@ -4,8 +4,8 @@ using FIRMWARE;
 
 static partial class Module {
         // Lengths of the language list and the culture list in get_CultureInfo.
-        public const uint gr = 8;
-        public const uint gv = 2;
+        public const int LanguageCount = 8;
+        public const int CultureCount = 2;
 
         [STAThread]
         static void Main() {
@@ -13,13 +13,13 @@ static partial class Module {
         }
 
 // One more holder of a locale's shared value: its count sits after its table pointer.
-unsafe static public void mu(Int32 p) {
+unsafe static public void IncrementLocaleRefCount(Int32 p) {
 	++*((UInt32*)p + 1);
 }
 
 // std::string assign: e takes at most _Count chars of _Right from _Roff, inline when they fit in
 // 15, else in a buffer from Allocate; the text ends with a zero.
-unsafe static public std.basic_string* mz(std.basic_string* e, std.basic_string* _Right, uint _Roff, uint _Count) {
+unsafe static public std.basic_string* AssignString(std.basic_string* e, std.basic_string* _Right, uint _Roff, uint _Count) {
 	uint num = StringSize(_Right) - _Roff;
 	if (_Count < num) {
 		num = _Count;
