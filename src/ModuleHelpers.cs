@@ -110,7 +110,6 @@ static partial class Module {
         unsafe static public StrData StrDataFromHandle(StrDataHandle* e) {
                 IntPtr h3;
                 GCHandle h4;
-                h3 = IntPtr.Zero;
                 // The handle's value is read from the first four bytes of the structure, so this
                 // assumes a 32-bit process.
                 h3 = new IntPtr(*(Int32*)e);
@@ -120,7 +119,6 @@ static partial class Module {
         unsafe static public SetupProf SetupProfFromHandle(SetupProfHandle* e) {
                 IntPtr h3;
                 GCHandle h4;
-                h3 = IntPtr.Zero;
                 h3 = new IntPtr(*(Int32*)e);
                 h4 = (GCHandle) h3;
                 return (SetupProf)h4.Target;
@@ -128,7 +126,6 @@ static partial class Module {
         unsafe static public MainForm MainFormFromHandle(MainFormHandle* e) {
                 IntPtr h3;
                 GCHandle h4;
-                h3 = IntPtr.Zero;
                 h3 = new IntPtr(*(Int32*)e);
                 h4 = (GCHandle) h3;
                 return (MainForm)h4.Target;
@@ -136,11 +133,9 @@ static partial class Module {
 
         // Convert C# Class reference to C interface ptr
         unsafe static public SetupProfHandle* AllocSetupProfHandle(SetupProfHandle* e) {
-                GCHandle h1;
                 // The handle starts with no target; SetSetupProf fills it, and it must be released
                 // with FreeSetupProfHandle or the slot leaks.
-                GCHandle h2 = GCHandle.Alloc(null);
-                h1 = h2;
+                GCHandle h1 = GCHandle.Alloc(null);
                 IntPtr h3 = (IntPtr)h1;
                 *(UInt32*)e = (UInt32)h3.ToInt32();
                 return e;
@@ -148,19 +143,16 @@ static partial class Module {
         unsafe static public void FreeSetupProfHandle(SetupProfHandle* e) {
                 GCHandle h1;
                 IntPtr h3;
-                h3 = IntPtr.Zero;
                 h3 = new IntPtr(*(Int32*)e);
                 h1 = (GCHandle) h3;
-                GCHandle h2 = h1;
                 // After Free, zeroing the stored value marks the slot as empty so a later read
                 // cannot reuse the released handle.
-                h2.Free();
+                h1.Free();
                 *(UInt32*)e = 0;
         }
         unsafe static public SetupProfHandle* SetSetupProf(SetupProfHandle* e, SetupProf t) {
                 IntPtr h3;
                 GCHandle h4;
-                h3 = IntPtr.Zero;
                 h3 = new IntPtr(*(Int32*)e);
                 h4 = (GCHandle) h3;
                 // Replacing the target keeps the same handle value, so any copies of it in native
@@ -171,16 +163,13 @@ static partial class Module {
         unsafe static public SetupProf GetSetupProf(SetupProfHandle* e) {
                 IntPtr h3;
                 GCHandle h4;
-                h3 = IntPtr.Zero;
                 h3 = new IntPtr(*(Int32*)e);
                 h4 = (GCHandle) h3;
                 return (SetupProf)h4.Target;
         }
         unsafe static public StrDataHandle* AllocStrDataHandle(StrDataHandle* e) {
-                GCHandle h1;
                 // Starts empty; SetStrData fills it, and FreeStrDataHandle must release it.
-                GCHandle h2 = GCHandle.Alloc(null);
-                h1 = h2;
+                GCHandle h1 = GCHandle.Alloc(null);
                 IntPtr h3 = (IntPtr)h1;
                 *(UInt32*)e = (UInt32)h3.ToInt32();
                 return e;
@@ -188,17 +177,14 @@ static partial class Module {
         unsafe static public void FreeStrDataHandle(StrDataHandle* e) {
                 GCHandle h1;
                 IntPtr h3;
-                h3 = IntPtr.Zero;
                 h3 = new IntPtr(*(Int32*)e);
                 h1 = (GCHandle) h3;
-                GCHandle h2 = h1;
-                h2.Free();
+                h1.Free();
                 *(UInt32*)e = 0;
         }
         unsafe static public StrDataHandle* SetStrData(StrDataHandle* e, StrData t) {
                 IntPtr h3;
                 GCHandle h4;
-                h3 = IntPtr.Zero;
                 h3 = new IntPtr(*(Int32*)e);
                 h4 = (GCHandle) h3;
                 h4.Target = t;
@@ -207,16 +193,13 @@ static partial class Module {
         unsafe static public StrData GetStrData(StrDataHandle* e) {
                 IntPtr h3;
                 GCHandle h4;
-                h3 = IntPtr.Zero;
                 h3 = new IntPtr(*(Int32*)e);
                 h4 = (GCHandle) h3;
                 return (StrData)h4.Target;
         }
         unsafe static public MainFormHandle* AllocMainFormHandle(MainFormHandle* e) {
-                GCHandle h1;
                 // Starts empty; SetMainForm fills it, and FreeMainFormHandle must release it.
-                GCHandle h2 = GCHandle.Alloc(null);
-                h1 = h2;
+                GCHandle h1 = GCHandle.Alloc(null);
                 IntPtr h3 = (IntPtr)h1;
                 *(UInt32*)e = (UInt32)h3.ToInt32();
                 return e;
@@ -224,17 +207,14 @@ static partial class Module {
         unsafe static public void FreeMainFormHandle(MainFormHandle* e) {
                 GCHandle h1;
                 IntPtr h3;
-                h3 = IntPtr.Zero;
                 h3 = new IntPtr(*(Int32*)e);
                 h1 = (GCHandle) h3;
-                GCHandle h2 = h1;
-                h2.Free();
+                h1.Free();
                 *(UInt32*)e = 0;
         }
         unsafe static public MainFormHandle* SetMainForm(MainFormHandle* e, MainForm t) {
                 IntPtr h3;
                 GCHandle h4;
-                h3 = IntPtr.Zero;
                 h3 = new IntPtr(*(Int32*)e);
                 h4 = (GCHandle) h3;
                 h4.Target = t;
@@ -243,7 +223,6 @@ static partial class Module {
         unsafe static public MainForm GetMainForm(MainFormHandle* e) {
                 IntPtr h3;
                 GCHandle h4;
-                h3 = IntPtr.Zero;
                 h3 = new IntPtr(*(Int32*)e);
                 h4 = (GCHandle) h3;
                 return (MainForm)h4.Target;
