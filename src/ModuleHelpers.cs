@@ -233,7 +233,7 @@ unsafe static public void AssignChar(sbyte* _Left, sbyte* _Right) {
 }
 
 unsafe static public sbyte* MoveChars(sbyte* _First1, sbyte* _First2, UInt32 _Count) {
-    return (sbyte*)Module.memmove((void*)_First1, (void*)_First2, _Count);
+    return (sbyte*)Module.memmove(_First1, _First2, _Count);
 }
 
 unsafe static public std.y* CopyConstruct(std.y* e, std.y* _Right) {
@@ -384,8 +384,6 @@ public static short zGetAsyncKeyState(Int32 vKey)
 
 //---------------
 public static int get_CultureInfo() {
-    CultureInfo c1 = CultureInfo.InstalledUICulture;
-    CultureInfo c2 = CultureInfo.CurrentUICulture;
     CultureInfo c3 = CultureInfo.CurrentCulture;
     string sx1 = c3.TwoLetterISOLanguageName;		//"aa" "i-default"
     string sc2 = c3.Name;							//"aa-BB"
@@ -456,11 +454,9 @@ public static Rectangle CalcCenter(Rectangle pa, Rectangle my)
     int myH = my.Size.Height;
     int myW = my.Size.Width;
 
-    Rectangle c = new Rectangle();
-
     // Each half is taken with integer division before subtracting, so odd sizes round down: parent
     // 101 wide at x=10, child 50 wide gives x = 50-25+10 = 35.
-    c = new Rectangle((paW / 2 - myW / 2) + myx, (paH / 2 - myH / 2) + myy, myW, myH);
+    Rectangle c = new Rectangle((paW / 2 - myW / 2) + myx, (paH / 2 - myH / 2) + myy, myW, myH);
 
     return c;
 }
@@ -585,7 +581,7 @@ public static int __ss_hex_check(String ss)
     if (ix < ji) {
         qx = (ji * 4) - 4;
         do {
-            p = (UInt16)(ss[ix]);
+            p = ss[ix];
             if (((p >= '0') && (p <= '9')) ||
                 ((p >= 'A') && (p <= 'F')) ||
                 ((p >= 'a') && (p <= 'f'))) {
@@ -632,14 +628,14 @@ public static int CNV_TIME(int hour, int minute)
 {		/*　丸めこむ！ */
     // One unit is five minutes, so a day spans 288 units; minutes round down, e.g. 13:47 gives 156
     // + 9 = 165.
-    return (int)((hour * 12) + (minute / 5));
+    return (hour * 12) + (minute / 5);
 }
 
 public static int CNV_SEC(int sec) 
 {
     // Scales seconds to the same 288-per-day units: 86400 seconds gives 288. sec*288 overflows int
     // above about 7.4 million seconds.
-    return (int)((sec * 288) / 24 / 60 / 60);
+    return (sec * 288) / 24 / 60 / 60;
 }
 
 unsafe public static void DW_bigend(UInt32 *dt) 
@@ -669,7 +665,7 @@ public static Boolean InputKeyCheck(Int32 no)
     // pressed since the last call, is ignored.
     ux = (UInt16)(ux >> 15);
 
-    return ((Boolean)((ux & 1) != 0));
+    return ((ux & 1) != 0);
 }
 
 public static void SX_line(Graphics gf, int x1, int y1, int x2, int y2) 
@@ -797,7 +793,7 @@ public static byte CalcWeekfromMinute(int year, int st_min)
     for (;;) {
         if (st_min < 24 * 60)               /* 日以下を算出 */
             break;
-        st_min = (int)(st_min - (24 * 60));
+        st_min = st_min - (24 * 60);
         ++day;
         // The day count is capped at 32 so a huge st_min cannot loop indefinitely.
         if ((day) >= 32)
