@@ -447,8 +447,8 @@ public static void comboBox_KeyPress_all(Object sender, KeyPressEventArgs e) {
 //-----------------------------------
 public static Rectangle CalcCenter(Rectangle pa, Rectangle my) 
 {
-    int myy = pa.Location.Y;
-    int myx = pa.Location.X;
+    int paY = pa.Location.Y;
+    int paX = pa.Location.X;
     int paH = pa.Size.Height;
     int paW = pa.Size.Width;
     int myH = my.Size.Height;
@@ -456,7 +456,7 @@ public static Rectangle CalcCenter(Rectangle pa, Rectangle my)
 
     // Each half is taken with integer division before subtracting, so odd sizes round down: parent
     // 101 wide at x=10, child 50 wide gives x = 50-25+10 = 35.
-    Rectangle c = new Rectangle((paW / 2 - myW / 2) + myx, (paH / 2 - myH / 2) + myy, myW, myH);
+    Rectangle c = new Rectangle((paW / 2 - myW / 2) + paX, (paH / 2 - myH / 2) + paY, myW, myH);
 
     return c;
 }
@@ -672,14 +672,13 @@ public static void SX_line(Graphics gf, int x1, int y1, int x2, int y2)
 {	/* 点線ライン 2色 */
     Pen penbk,penwh;
 
-    Color clwh = Color.FromArgb(32, 48, 64);
-    penbk = new Pen(clwh);
+    Color clbk = Color.FromArgb(32, 48, 64);
+    penbk = new Pen(clbk);
 
-    Color clbk = Color.FromArgb(128, 144, 176);
-    penwh = new Pen(clbk);
+    Color clwh = Color.FromArgb(128, 144, 176);
+    penwh = new Pen(clwh);
 
-    // The second line sits one pixel down and right in a lighter colour; the pen variable names
-    // are swapped relative to their colours.
+    // The second line sits one pixel down and right in a lighter colour.
     gf.DrawLine(penbk, x1, y1, x2, y2);
     gf.DrawLine(penwh, x1 + 1, y1 + 1, x2 + 1, y2 + 1);
     penbk.Dispose();
